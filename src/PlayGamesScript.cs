@@ -32,5 +32,10 @@ public class PlayGamesScript : MonoBehaviour
 
     public void ToActivate()
     {
+        Social.localUser.Authenticate((bool success) =>
+        {
+            am.isSignedIn = success;
+        });
+        am.askedOnce = true;
     }
 }
