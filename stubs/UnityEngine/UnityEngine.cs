@@ -314,6 +314,7 @@ namespace UnityEngine
         internal static void Kill(GameObject g)
         {
             g.destroyed = true;
+            g.transform.parent?.children.Remove(g.transform);
             foreach (Component c in g.components) c.destroyed = true;
             foreach (Transform child in g.transform.children.ToList()) Kill(child.gameObject);
             scene.Remove(g);
