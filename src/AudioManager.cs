@@ -16,7 +16,7 @@ public class AudioManager : MonoBehaviour
         // loaded with the scene destroys itself, keeping one instance.
         if (FindObjectsOfType(GetType()).Length > 1)
         {
-            Destroy(gameObject);
+            DestroyImmediate(gameObject);
         }
     }
 

@@ -26,7 +26,7 @@ public class PlayGamesScript : MonoBehaviour
 
         if (FindObjectsOfType(GetType()).Length > 1)
         {
-            Destroy(gameObject);
+            DestroyImmediate(gameObject);
         }
     }
 

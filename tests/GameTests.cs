@@ -236,16 +236,18 @@ public class GameTests
     }
 
     [Fact]
-    public void SkidTrailGoesOnceItsParentIsARoot()
+    public void SkidTrailPersistsOnceItsParentIsARoot()
     {
         GameObject car = new GameObject("car"), wheel = new GameObject("wheel"), trail = new GameObject("trail");
         wheel.transform.SetParent(car.transform);
         trail.transform.SetParent(wheel.transform);
-        trail.AddComponent<SkidTrail>();
+        SkidTrail skid = trail.AddComponent<SkidTrail>();
         Run(5);
         Assert.True(trail);
         wheel.transform.SetParent(null);
-        Run(1);
+        Run(50);
+        Assert.True(trail);
+        Run((int)(skid.m_PersistTime / Engine.step));
         Assert.False(trail);
     }
 }

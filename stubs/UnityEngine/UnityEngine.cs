@@ -48,6 +48,8 @@ namespace UnityEngine
             else Engine.Kill((GameObject)obj);
         }
 
+        public static void DestroyImmediate(Object obj) => Engine.Kill((GameObject)obj);
+
         public static void DontDestroyOnLoad(Object target) => ((Component)target).gameObject.kept = true;
         public static Object[] FindObjectsOfType(Type type) =>
             Engine.Live().SelectMany(g => g.components).Where(type.IsInstanceOfType).ToArray();

@@ -5,7 +5,7 @@ namespace UnityStandardAssets.Vehicles.Car
 {
     public class SkidTrail : MonoBehaviour
     {
-        protected readonly float m_PersistTime;
+        public float m_PersistTime = 10f;
 
         /// <summary>
         /// Checks once each frame; once the trail is no longer parented two levels up, it is
