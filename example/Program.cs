@@ -20,9 +20,8 @@ do
 {
     bool tap = taps > 0;
     if (tap) Interlocked.Decrement(ref taps);
-    GameManager gm = Object.FindObjectOfType<GameManager>();
     // On the title a tap presses its start button, as the scene's button would.
-    if (tap && gm && gm.titleText.activeSelf)
+    if (tap && Object.FindObjectOfType<GameManager>() is GameManager gm && gm.titleText.activeSelf)
     {
         gm.GameStarted();
         tap = false;
